@@ -8,9 +8,9 @@ namespace mx_pciereset_ctl
 {
     class Program
     {
-        [DllImportAttribute("mxpciereset.dll", EntryPoint = "GetRESETSlotStatus", CharSet = CharSet.Ansi, SetLastError = true)]
+        [DllImport("mxpciereset.dll", EntryPoint = "GetRESETSlotStatus", CharSet = CharSet.Ansi, SetLastError = true)]
         public static extern Int32 GetRESETSlotStatus(Int32 port);
-        [DllImportAttribute("mxpciereset.dll", EntryPoint = "SetRESETSlotStatus", CharSet = CharSet.Ansi, SetLastError = true)]
+        [DllImport("mxpciereset.dll", EntryPoint = "SetRESETSlotStatus", CharSet = CharSet.Ansi, SetLastError = true)]
         public static extern Int32 SetRESETSlotStatus(Int32 port, Int32 time);
         public struct Action_Struct
         {
